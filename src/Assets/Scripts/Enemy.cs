@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Enemy : SpritedEntity{
+	
+	public List<SwordMoveEnum> AttackPattern
+	{
+		get 
+		{
+			List<SwordMoveEnum> swordMoveList = new List<SwordMoveEnum>();
+			GameObject gameObject = GameObject.Find("Game");
+			Game game = gameObject.GetComponent<Game>();
+			for (int i = 0; i < 4 + game.Counter ; i++) 
+			{
+				swordMoveList.Add((SwordMoveEnum)(Random.Range(1,4)));				
+			}
+			return swordMoveList;
+		}
+	}
+}
