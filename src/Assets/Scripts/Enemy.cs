@@ -12,7 +12,7 @@ public class Enemy : SpritedEntity{
 			Game game = gameObject.GetComponent<Game>();
 			for (int i = 0; i < 4 + game.Counter ; i++) 
 			{
-				swordMoveList.Add((SwordMoveEnum)(Random.Range(1,4)));				
+				swordMoveList.Add((SwordMoveEnum)(Random.Range(1,5)));				
 			}
 			return swordMoveList;
 		}

@@ -217,7 +217,7 @@ public class Game : MonoBehaviour {
 		for(int i = 0; i<4; i++)
 		{	
 			
-			attackSwordMoveEnums.Add((SwordMoveEnum)(UnityEngine.Random.Range (1, 4)));
+			attackSwordMoveEnums.Add((SwordMoveEnum)(UnityEngine.Random.Range (1, 5)));
 		}
 		currentScreen = Instantiate(Screen) as GameObject;
 		this.audioPlayer.clip = this.MemorizeTextClip;
