@@ -69,10 +69,19 @@ public class DuelTests
 			{
 				each();
 			}
-			return Notes().Length > 0 && !(note = Notes()[0]).Destroyed && Math.Abs(note.transform.position.x - Line) < note.HitboxOffset;
+			var notes = Notes();
+			return notes.Length > 0 && !(note = notes[0]).Destroyed && Math.Abs(note.transform.position.x - Line) < note.HitboxOffset;
 		});
 		Press(note.TranslateSwordMoveToInput(note.CorrectSwordMove));
 		return note;
+	}
+
+	// Waits for a note and presses a key that is wrong for the leftmost one.
+	static void StrikeWrong()
+	{
+		Until(() => Notes().Length > 0);
+		var note = Notes()[0];
+		Press(note.TranslateSwordMoveToInput(note.GetWrongSwordMoves()[0]));
 	}
 
 	int Defend()
@@ -196,8 +205,7 @@ public class DuelTests
 		var killed = GameObject.FindGameObjectWithTag("Enemy").name;
 		Until(() => Text("IntroText") == "Press space for the next duel!");
 		Press(KeyCode.Space);
-		Until(() => Notes().Length > 0);
-		Press(Notes()[0].TranslateSwordMoveToInput(Notes()[0].GetWrongSwordMoves()[0]));
+		StrikeWrong();
 		Assert.Same(game.DeathSound, Engine.LastPlayed);
 		var player = GameObject.FindGameObjectWithTag("Player");
 		Until(() => Art(player.transform) == "Player-dead");
@@ -224,8 +232,7 @@ public class DuelTests
 		Press(KeyCode.Space);
 		Defend();
 		Until("Attack!");
-		Until(() => Notes().Length > 0);
-		Press(Notes()[0].TranslateSwordMoveToInput(Notes()[0].GetWrongSwordMoves()[0]));
+		StrikeWrong();
 		Assert.Equal("Missed!", Text("CommandText"));
 		Assert.Same(game.AttackFailedClip, Engine.LastPlayed);
 		Assert.Empty(Notes());
