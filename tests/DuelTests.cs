@@ -271,6 +271,8 @@ public class DuelTests
 		second.CorrectSwordMove = first.GetWrongSwordMoves()[0];
 		Press(key);
 		Assert.True(first.Destroyed);
+		// While the blocked note plays its break, another key neither scores it again nor fails it.
+		Press(second.TranslateSwordMoveToInput(second.CorrectSwordMove));
 		Assert.False(second.Destroyed);
 		Assert.Same(game.DefendClip, Engine.LastPlayed);
 

@@ -110,6 +110,8 @@ public class SwordNote: MonoBehaviour {
 			float currentMovementSpeed = ((this.MovementSpeed * -1) + (currentGame.Counter * -1));
 			float moveDirection = Time.deltaTime * (currentMovementSpeed);
 			this.transform.Translate(moveDirection, 0, 0);
+		} else {
+			return;
 		}
 		GameObject[] list = GameObject.FindGameObjectsWithTag("SwordNote");
 		if (this.SwordNoteType == SwordNoteTypeEnum.Defending && currentRenderer.sprite == currentGame.DefendBlank) {
