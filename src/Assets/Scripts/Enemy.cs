@@ -8,8 +8,7 @@ public class Enemy : SpritedEntity{
 		get 
 		{
 			List<SwordMoveEnum> swordMoveList = new List<SwordMoveEnum>();
-			GameObject gameObject = GameObject.Find("Game");
-			Game game = gameObject.GetComponent<Game>();
+			Game game = GameObject.Find("Game").GetComponent<Game>();
 			for (int i = 0; i < 4 + game.Counter ; i++) 
 			{
 				swordMoveList.Add((SwordMoveEnum)(Random.Range(1,5)));				
