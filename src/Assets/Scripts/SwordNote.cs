@@ -113,14 +113,14 @@ public class SwordNote: MonoBehaviour {
 		} else {
 			return;
 		}
-		GameObject[] list = GameObject.FindGameObjectsWithTag("SwordNote");
+		GameObject[] swordNotes = GameObject.FindGameObjectsWithTag("SwordNote");
 		if (this.SwordNoteType == SwordNoteTypeEnum.Defending && currentRenderer.sprite == currentGame.DefendBlank) {
 			float lineBuffer = currentGame.AttackLine.transform.position.x + (6f + (currentGame.Counter * 1));
 			if (this.transform.position.x < lineBuffer) {
 				this.SetSwordMoveTexture(this.CorrectSwordMove);
 			}
 		}
-		foreach (GameObject currentSword in list) {
+		foreach (GameObject currentSword in swordNotes) {
 			if ((currentSword != this.gameObject) && (currentSword.transform.position.x < this.transform.position.x)) {
 				return;
 			}
